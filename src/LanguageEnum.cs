@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum LanguageEnum
+{
+    English,
+    French,
+    Portuguese
+}
