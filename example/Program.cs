@@ -83,7 +83,6 @@ public class GameScene
         return target;
     }
 
-    // A UnityEvent and its persistent call.
     public static UnityEvent Event(Action call)
     {
         var unityEvent = new UnityEvent();
@@ -112,7 +111,7 @@ public class GameScene
         return Set(thing.GetComponent<InteractableBehaviour>(), fields);
     }
 
-    // The mouse leaves what it was over, for the topmost collider at a point.
+    // The mouse moves to the topmost collider at a point.
     public void Hover(Vector3 at)
     {
         hovered?.SendMessage("OnMouseExit");

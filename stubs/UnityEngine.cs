@@ -13,7 +13,7 @@ public class Object
     internal bool destroyed;
     public string name;
 
-    // As in Unity, a destroyed object is equal to null.
+    // A destroyed object equals null, as in Unity.
     public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
 

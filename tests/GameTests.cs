@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Each test runs on a fresh scene, built as the example builds it.
+// Each test on a fresh scene, built as the example builds it.
 public class GameTests : GameScene
 {
     private static List<BasicInteractable> Items => Singleton<InventoryManager>.Instance.Items;
@@ -24,7 +24,7 @@ public class GameTests : GameScene
         Npc.SpawnObjectAtPosition(KeyPrefab);
         Run(3);
         Click(Npc.transform.position);
-        Assert.Empty(Items);
+        Assert.Equal(("Pick", 0), (Cursor.texture.name, Items.Count));
         Click(At(7, 2));
         Run(5);
         for (var i = 0; i < 6; i++)
@@ -37,11 +37,11 @@ public class GameTests : GameScene
     [Fact]
     public void GiveByDragAfterAReleaseOverNothing()
     {
-        Items.Add(Key);
+        Items.AddRange(new[] { Key, Key });
         Drag(Slots[0].transform.position, At(50, 50));
-        Assert.Single(Items);
+        Assert.Equal(2, Items.Count);
         Drag(Slots[0].transform.position, Door.transform.position);
-        Assert.Equal("gold - - - -", SlotsText);
+        Assert.Equal("key gold - - -", SlotsText);
         Run(2);
         Assert.True(Door.transform.position == At(-6, 3));
     }
