@@ -19,7 +19,7 @@ public class Object
 
     public static T FindObjectOfType<T>() => Engine.Objects.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
-    // The copies' references to the original's components point at their copies.
+    // References to the original's components point at the copies.
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         var copy = new GameObject { name = original.name + "(Clone)", tag = original.tag };

@@ -31,7 +31,7 @@ public class GameTests : GameScene
         {
             Click(Npc.transform.position);
         }
-        Assert.Equal(5, Items.Count);
+        Assert.Equal(("key key key key key", 5), (SlotsText, Items.Count));
     }
 
     [Fact]
