@@ -30,7 +30,6 @@ public class GameScene
         EndPanel.SetActive(false);
         d.SetActive(false);
         Set(Make<GameManager>(), "player", Player.transform, "endPanel", EndPanel);
-        Set(Make<CursorManager>(), "cursors", Enum.GetNames(typeof(InteractionType)).Select(n => new Texture2D { name = n }).ToList());
         var panel = Make<InventoryPanel>();
         Set(Make<DialogueManager>(), "panel", d, "frame", d.AddComponent<SpriteRenderer>(), "characterBackground", d.AddComponent<SpriteRenderer>(),
             "speakerImage", SpeakerImage = d.AddComponent<SpriteRenderer>(), "speakerName", SpeakerName = d.AddComponent<TextMesh>(),
@@ -65,6 +64,7 @@ public class GameScene
             int slot = i;
             Slots.Add(Thing(InteractionType.Drag, 2 * i - 4, -8, () => panel.HoldItemAtSlot(slot)).gameObject.GetComponent<SpriteRenderer>());
         }
+        Set(Make<CursorManager>(), "cursors", Enum.GetNames(typeof(InteractionType)).Select(n => new Texture2D { name = n }).ToList());
         Set(panel, "slots", Slots);
         Engine.Load();
     }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Each test on a fresh scene, built as the example builds it.
+// Each test on a fresh scene, as the example builds it.
 public class GameTests : GameScene
 {
     private static List<BasicInteractable> Items => Singleton<InventoryManager>.Instance.Items;
